@@ -1,0 +1,10 @@
+namespace IXVEVO.WebServices.OptIn.GUI
+{
+    public enum ViewElementType
+    {
+        Overlay,
+        View,
+        Action,
+        Pong
+    }
+}
