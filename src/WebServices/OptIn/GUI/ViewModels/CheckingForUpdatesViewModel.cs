@@ -1,6 +1,5 @@
 using Caliburn.Core.Invocation;
 using Caliburn.Core.Metadata;
-using IXVEVO.WebServices.Common.FileSystem.FilePath;
 using IXVEVO.WebServices.FWUpdater.FirmwareDownload;
 using IXVEVO.WebServices.OptIn.GUI.Overlays;
 using IXVEVO.WebServices.OptIn.GUI.ViewModels.Interfaces;

@@ -1,6 +1,5 @@
 using Caliburn.Core.Metadata;
 using Caliburn.PresentationFramework.Actions;
-using IXVEVO.WebServices.Common.FileSystem.FilePath;
 using IXVEVO.WebServices.OptIn.GUI.Overlays;
 using IXVEVO.WebServices.OptIn.GUI.ViewModels.Interfaces;
 

@@ -1,6 +1,5 @@
 using Caliburn.Core.Metadata;
 using IXVEVO.WebServices.OptIn.GUI.ViewModels.Interfaces;
-using IXVEVO.WebServices.Common.FileSystem.FilePath;
 
 namespace IXVEVO.WebServices.OptIn.GUI.ViewModels
 {

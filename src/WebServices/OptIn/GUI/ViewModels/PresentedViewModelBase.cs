@@ -5,7 +5,7 @@ using Caliburn.PresentationFramework.ApplicationModel;
 using IXVEVO.WebServices.Common.Logging;
 using IXVEVO.WebServices.FWUpdater.FirmwareDownload;
 using IXVEVO.WebServices.OptIn.App;
-using Microsoft.Practices.Unity;
+using Unity;
 using Com.HP.App.Device;
 using Com.HP.App.Device.DeviceSettings;
 using System.Windows.Controls;

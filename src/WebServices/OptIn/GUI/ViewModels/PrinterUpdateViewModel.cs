@@ -5,7 +5,6 @@ using Caliburn.Core.Metadata;
 using Caliburn.PresentationFramework.Actions;
 using IXVEVO.WebServices.Common.Tools;
 using IXVEVO.WebServices.OptIn.GUI.ViewModels.Interfaces;
-using IXVEVO.WebServices.OptIn.GUI.Presentation.ViewModel;
 using IXVEVO.WebServices.OptIn.GUI.Overlays;
 
 namespace IXVEVO.WebServices.OptIn.GUI.ViewModels

@@ -2,7 +2,6 @@ using Caliburn.Core.Metadata;
 using Caliburn.PresentationFramework.Actions;
 using IXVEVO.WebServices.OptIn.GUI.Overlays;
 using IXVEVO.WebServices.OptIn.GUI.ViewModels.Interfaces;
-using IXVEVO.WebServices.OptIn.GUI.Presentation.ViewModel;
 using IXVEVO.WebServices.Common.Tools;
 
 namespace IXVEVO.WebServices.OptIn.GUI.ViewModels

@@ -1,0 +1,7 @@
+namespace IXVEVO.WebServices.Common.Logging
+{
+    public interface ILogger
+    {
+        void Log(string message);
+    }
+}

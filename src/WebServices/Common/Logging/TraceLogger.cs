@@ -1,0 +1,12 @@
+using System.Diagnostics;
+
+namespace IXVEVO.WebServices.Common.Logging
+{
+    public class TraceLogger : ILogger
+    {
+        public void Log(string message)
+        {
+            Trace.WriteLine(message);
+        }
+    }
+}

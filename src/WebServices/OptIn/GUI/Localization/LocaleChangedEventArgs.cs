@@ -1,0 +1,8 @@
+using System;
+
+namespace IXVEVO.WebServices.OptIn.GUI.Localization
+{
+    public class LocaleChangedEventArgs : EventArgs
+    {
+    }
+}

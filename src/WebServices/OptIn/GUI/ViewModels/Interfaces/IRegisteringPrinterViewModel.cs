@@ -1,0 +1,6 @@
+namespace IXVEVO.WebServices.OptIn.GUI.ViewModels.Interfaces
+{
+    public interface IRegisteringPrinterViewModel
+    {
+    }
+}
