@@ -1,10 +1,18 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 using Caliburn.PresentationFramework.ApplicationModel;
 using Com.HP.App.Device;
 using Com.HP.App.Device.DeviceSettings;
 using IXVEVO.WebServices.Common.Logging;
+using IXVEVO.WebServices.Common.Tools;
 using IXVEVO.WebServices.FWUpdater.FirmwareDownload;
 using IXVEVO.WebServices.OptIn.App;
+using IXVEVO.WebServices.OptIn.GUI.Overlays;
+using IXVEVO.WebServices.OptIn.GUI.ViewModels.Interfaces;
+using Unity;
 
 namespace IXVEVO.WebServices.OptIn.GUI.ViewModels
 {
@@ -13,6 +21,8 @@ namespace IXVEVO.WebServices.OptIn.GUI.ViewModels
     /// </summary>
     public class ShellViewModel : Presenter
     {
+        private readonly IUnityContainer _container;
+        private readonly List<ViewElementInfo> _viewElements;
         private bool _isNextEnabled;
         private bool _isCancelEnabled;
         private bool _isExitEnabled;
@@ -20,8 +30,21 @@ namespace IXVEVO.WebServices.OptIn.GUI.ViewModels
         private PresentedViewModelBase _currentPage;
         private object _currentOverlay;
 
-        public ShellViewModel(IWSOptInApp app, ILogger logger, StartupModel startupModel, IHPDevice device)
+        public ShellViewModel(IUnityContainer container, IWSOptInApp app, ILogger logger, StartupModel startupModel, IHPDevice device)
         {
+            _container = container;
+            _viewElements = new List<ViewElementInfo>
+            {
+                View("CheckingForUpdates", typeof(ICheckingForUpdatesViewModel)),
+                View("FWUpdateConfirm", typeof(IFWUpdateConfirmViewModel)),
+                View("ServerDownload", typeof(IServerDownloadViewModel)),
+                View("PrinterUpdate", typeof(IPrinterUpdateViewModel)),
+                View("RegisteringPrinter", typeof(IRegisteringPrinterViewModel)),
+                View("PasswordProtected", typeof(IPasswordProtectedViewModel)),
+                View("ProxySettings", typeof(IProxySettingsViewModel)),
+                View("FinishPage", typeof(IFinishPageViewModel)),
+                new ViewElementInfo { Name = "Error", ElementType = ViewElementType.Overlay, Action = () => ShowOverlay<ErrorOverlay>() }
+            };
             WSOptInApp = app;
             Logger = logger;
             StartupModel = startupModel;
@@ -88,6 +111,77 @@ namespace IXVEVO.WebServices.OptIn.GUI.ViewModels
             private set { _currentOverlay = value; NotifyOfPropertyChange("CurrentOverlay"); }
         }
 
+        protected override void OnInitialize()
+        {
+            WSOptInApp.Pong += OnPong;
+            Show("CheckingForUpdates");
+            if (!ShowUIOnly)
+            {
+                WSOptInApp.YesEnableWS(SelectedDevice, OptInModel);
+            }
+
+            base.OnInitialize();
+        }
+
+        private static ViewElementInfo View(string name, Type sourceType)
+        {
+            return new ViewElementInfo { Name = name, ElementType = ViewElementType.View, SourceType = sourceType };
+        }
+
+        private void OnPong(object sender, EventArgs<string> e)
+        {
+            Show(e.Value);
+        }
+
+        /// <summary>
+        /// Shows the view element of that name: a view becomes the current page.
+        /// </summary>
+        private void Show(string name)
+        {
+            Logger.Log("[GUI] Show " + name);
+            var element = _viewElements.Single(info => info.Name == name);
+            if (element.ElementType != ViewElementType.View)
+            {
+                element.Action();
+                return;
+            }
+
+            if (CurrentPage != null)
+            {
+                CurrentPage.Shutdown();
+            }
+
+            var page = (PresentedViewModelBase)_container.Resolve(element.SourceType);
+            page.Initialize();
+            CurrentPage = page;
+        }
+
+        public void NextAction()
+        {
+            CurrentPage.OnNextAction();
+        }
+
+        public void CancelAction()
+        {
+            CurrentPage.OnCancelAction();
+        }
+
+        public void ExitAction()
+        {
+            if (!CurrentPage.OnExitAction())
+            {
+                Close();
+            }
+        }
+
+        public void CloseAction()
+        {
+            if (!CurrentPage.OnCloseAction())
+            {
+                Close();
+            }
+        }
+
         public void YesOverlayAction()
         {
             CurrentPage.OnYesOverlayAction();
@@ -127,6 +221,16 @@ namespace IXVEVO.WebServices.OptIn.GUI.ViewModels
             {
                 CurrentPage.Shutdown();
             }
+        }
+
+        public void Minimize()
+        {
+            Window.SetWindowState(WindowState.Minimized);
+        }
+
+        public void DragMove()
+        {
+            Window.DragMove();
         }
 
         public void Close()
