@@ -78,7 +78,7 @@ namespace IXVEVO.WebServices.OptIn.App
                 }
                 else
                 {
-                    Raise(context, FileDownloadComplete);
+                    Raise(context, () => FileDownloadComplete);
                 }
             };
             _webClient.DownloadFileAsync(new Uri(firmwareImage.Url), _imageFile);
@@ -114,7 +114,7 @@ namespace IXVEVO.WebServices.OptIn.App
                         }
                     });
                 });
-                Raise(context, DeviceUpdateCompleteExpected);
+                Raise(context, () => DeviceUpdateCompleteExpected);
             });
         }
 
@@ -124,7 +124,7 @@ namespace IXVEVO.WebServices.OptIn.App
             {
                 if (device.FirmwareVersion == firmwareImage.Version)
                 {
-                    Raise(context, DeviceUpdateSuccess);
+                    Raise(context, () => DeviceUpdateSuccess);
                 }
                 else
                 {
@@ -207,10 +207,14 @@ namespace IXVEVO.WebServices.OptIn.App
             });
         }
 
-        private void Raise(SynchronizationContext context, EventHandler handler)
+        /// <summary>
+        /// Raises the event to those listening when it is delivered.
+        /// </summary>
+        private void Raise(SynchronizationContext context, Func<EventHandler> eventHandler)
         {
             Raise(context, () =>
             {
+                var handler = eventHandler();
                 if (handler != null)
                 {
                     handler(this, EventArgs.Empty);
