@@ -14,10 +14,10 @@ namespace IXVEVO.WebServices.OptIn.App
     {
         event EventHandler<EventArgs<string>> Pong;
         event EventHandler<EventArgs<int, int>> FileDownloadProgressChange;
-        event EventHandler FileDownloadComplete;
+        event EventHandler<EventArgs> FileDownloadComplete;
         event EventHandler<EventArgs<int>> DeviceUpdateProgressChange;
-        event EventHandler DeviceUpdateCompleteExpected;
-        event EventHandler DeviceUpdateSuccess;
+        event EventHandler<EventArgs> DeviceUpdateCompleteExpected;
+        event EventHandler<EventArgs> DeviceUpdateSuccess;
 
         string DevicePassword { set; }
 

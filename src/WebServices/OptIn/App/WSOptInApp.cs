@@ -31,10 +31,10 @@ namespace IXVEVO.WebServices.OptIn.App
 
         public event EventHandler<EventArgs<string>> Pong;
         public event EventHandler<EventArgs<int, int>> FileDownloadProgressChange;
-        public event EventHandler FileDownloadComplete;
+        public event EventHandler<EventArgs> FileDownloadComplete;
         public event EventHandler<EventArgs<int>> DeviceUpdateProgressChange;
-        public event EventHandler DeviceUpdateCompleteExpected;
-        public event EventHandler DeviceUpdateSuccess;
+        public event EventHandler<EventArgs> DeviceUpdateCompleteExpected;
+        public event EventHandler<EventArgs> DeviceUpdateSuccess;
 
         public string DevicePassword { get; set; }
 
@@ -61,14 +61,8 @@ namespace IXVEVO.WebServices.OptIn.App
 
             _imageFile = Path.GetTempFileName();
             _webClient = new WebClient();
-            _webClient.DownloadProgressChanged += (sender, e) => Raise(context, () =>
-            {
-                var handler = FileDownloadProgressChange;
-                if (handler != null)
-                {
-                    handler(this, new EventArgs<int, int>((int)e.BytesReceived, e.ProgressPercentage));
-                }
-            });
+            _webClient.DownloadProgressChanged += (sender, e) =>
+                Raise(context, () => FileDownloadProgressChange, new EventArgs<int, int>((int)e.BytesReceived, e.ProgressPercentage));
             _webClient.DownloadFileCompleted += (sender, e) =>
             {
                 if (e.Error != null || e.Cancelled)
@@ -78,7 +72,7 @@ namespace IXVEVO.WebServices.OptIn.App
                 }
                 else
                 {
-                    Raise(context, () => FileDownloadComplete);
+                    Raise(context, () => FileDownloadComplete, EventArgs.Empty);
                 }
             };
             _webClient.DownloadFileAsync(new Uri(firmwareImage.Url), _imageFile);
@@ -105,16 +99,9 @@ namespace IXVEVO.WebServices.OptIn.App
                         Ping(context, "PrinterUpdate");
                     }
 
-                    Raise(context, () =>
-                    {
-                        var handler = DeviceUpdateProgressChange;
-                        if (handler != null)
-                        {
-                            handler(this, new EventArgs<int>(percent));
-                        }
-                    });
+                    Raise(context, () => DeviceUpdateProgressChange, new EventArgs<int>(percent));
                 });
-                Raise(context, () => DeviceUpdateCompleteExpected);
+                Raise(context, () => DeviceUpdateCompleteExpected, EventArgs.Empty);
             });
         }
 
@@ -124,7 +111,7 @@ namespace IXVEVO.WebServices.OptIn.App
             {
                 if (device.FirmwareVersion == firmwareImage.Version)
                 {
-                    Raise(context, () => DeviceUpdateSuccess);
+                    Raise(context, () => DeviceUpdateSuccess, EventArgs.Empty);
                 }
                 else
                 {
@@ -197,27 +184,20 @@ namespace IXVEVO.WebServices.OptIn.App
         private void Ping(SynchronizationContext context, string name)
         {
             _logger.Log("[App] Pong " + name);
-            Raise(context, () =>
-            {
-                var handler = Pong;
-                if (handler != null)
-                {
-                    handler(this, new EventArgs<string>(name));
-                }
-            });
+            Raise(context, () => Pong, new EventArgs<string>(name));
         }
 
         /// <summary>
-        /// Raises the event to those listening when it is delivered.
+        /// Raises an event to those listening when it is delivered.
         /// </summary>
-        private void Raise(SynchronizationContext context, Func<EventHandler> eventHandler)
+        private void Raise<T>(SynchronizationContext context, Func<EventHandler<T>> eventHandler, T args) where T : EventArgs
         {
             Raise(context, () =>
             {
                 var handler = eventHandler();
                 if (handler != null)
                 {
-                    handler(this, EventArgs.Empty);
+                    handler(this, args);
                 }
             });
         }
