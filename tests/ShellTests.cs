@@ -156,5 +156,17 @@ namespace IXVEVO.WebServices.OptIn.Tests
             Assert.Equal("user", proxy.ProxyConfigUserName);
             Assert.Equal("pass", proxy.ProxyConfigPassword);
         }
+
+        [Fact]
+        public void ProxyPageOpensWhenThePrinterHasNoProxyServer()
+        {
+            _device.ProxyRequired = true;
+            _device.ProxyConfiguration = new ProxyConfiguration { ProxyConfigResourceUris = new string[0] };
+            Start(new FirmwareImageInfo { Version = "1.0" });
+
+            var page = AssertShown<ProxySettingsViewModel>(
+                typeof(CheckingForUpdatesViewModel), typeof(RegisteringPrinterViewModel));
+            Assert.Null(page.ProxyServer);
+        }
     }
 }
