@@ -42,9 +42,9 @@ namespace IXVEVO.WebServices.OptIn.GUI.ViewModels
                 m_proxyEnabled = DeviceProxyConfiguration.ProxyConfigEnabled.Value;                
             }
 
-            if (DeviceProxyConfiguration != null && DeviceProxyConfiguration.ProxyConfigResourceUris != null && DeviceProxyConfiguration.ProxyConfigResourceUris.Length > 0 && (DeviceProxyConfiguration.ProxyConfigResourceUris)[0] != null)
+            if (DeviceProxyConfiguration != null && DeviceProxyConfiguration.ProxyConfigResourceUris != null && DeviceProxyConfiguration.ProxyConfigResourceUris.Length > 0 && DeviceProxyConfiguration.ProxyConfigResourceUris[0] != null)
             {
-                m_proxyServer = (DeviceProxyConfiguration.ProxyConfigResourceUris)[0];                
+                m_proxyServer = DeviceProxyConfiguration.ProxyConfigResourceUris[0];                
             }
 
             if (DeviceProxyConfiguration != null && DeviceProxyConfiguration.ProxyConfigPort != null)
