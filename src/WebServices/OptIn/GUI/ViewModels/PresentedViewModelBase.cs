@@ -185,7 +185,7 @@ namespace IXVEVO.WebServices.OptIn.GUI.ViewModels
         {
             get
             {
-                return SelectedDevice != null ? WSOptInApp.GetOptInUrl() : string.Format("[http://[SelectedDevice-NOTFOUND]]");
+                return SelectedDevice != null ? WSOptInApp.GetOptInUrl() : "[http://[SelectedDevice-NOTFOUND]]";
             }
         }
 
